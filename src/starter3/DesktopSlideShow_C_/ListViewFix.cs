@@ -1,0 +1,13 @@
+using System.Windows.Forms;
+
+namespace StarterDesktopSlideShow
+{
+    //double-buffered list view, no flicker while thumbnails load
+    public class ListViewFix : ListView
+    {
+        public ListViewFix()
+        {
+            DoubleBuffered = true;
+        }
+    }
+}
