@@ -64,6 +64,15 @@ namespace StarterDesktopSlideShow.Tests
             return d;
         }
 
+        //the saved images, in the order the registry keeps them
+        protected static string[] Saved()
+        {
+            cfg.cRegistryPath += "\\Wallpapers";
+            string[] aFiles = cfg.GetAllValues();
+            cfg.cRegistryPath = cBaseRegistryPath;
+            return aFiles;
+        }
+
         protected static string Setting(string cName)
         {
             return cfg.GetSettings(cName, "");
@@ -118,7 +127,7 @@ namespace StarterDesktopSlideShow.Tests
             return oConfig;
         }
 
-        //answers the next modal message box with rAnswer; returns its text, null when none came
+        //answers the next modal message box (Mono's) with rAnswer; returns its text, null when none came
         protected static string AnswerMessageBox(DialogResult rAnswer, Action aAction)
         {
             string cText = null;
@@ -126,11 +135,10 @@ namespace StarterDesktopSlideShow.Tests
             t.Interval = 50;
             t.Tick += delegate
             {
-                foreach (Form f in Application.OpenForms)
+                foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
                 {
                     if (!f.Modal) continue;
-                    foreach (Control c in f.Controls) cText += c.Text;
-                    cText += f.Text;
+                    cText = Field<string>(f, "msgbox_text");
                     f.DialogResult = rAnswer;
                     t.Stop();
                 }

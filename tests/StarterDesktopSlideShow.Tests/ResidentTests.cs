@@ -17,15 +17,6 @@ namespace StarterDesktopSlideShow.Tests
             }
         }
 
-        //the order of the list, as the registry keeps it
-        static string[] ListOrder()
-        {
-            cfg.cRegistryPath += "\\Wallpapers";
-            string[] aFiles = cfg.GetAllValues();
-            cfg.cRegistryPath = cBaseRegistryPath;
-            return aFiles;
-        }
-
         [Fact]
         public void StartReadsSettingsAndChangesWallpaperOnStartup()
         {
@@ -61,7 +52,7 @@ namespace StarterDesktopSlideShow.Tests
         public void SlideshowChangesToTheNextImageOnceTheIntervalHasPassed()
         {
             Images(true, "a.png", "b.png", "c.png");
-            string[] aOrder = ListOrder();
+            string[] aOrder = Saved();
             cfg.SetSettings("LastImage", aOrder[0]);
             cfg.SetSettings("LastChange", DateTime.Now.AddHours(-2).ToBinary().ToString());
             DummyForm d = Start();
@@ -97,7 +88,7 @@ namespace StarterDesktopSlideShow.Tests
             d.ChangeWallpaper();
             Assert.Equal("", Setting("LastImage"));
             Images(true, "a.png", "b.png", "c.png");
-            string[] aOrder = ListOrder();
+            string[] aOrder = Saved();
             cfg.SetSettings("LastImage", aOrder[2]);
             d.ChangeWallpaper();
             Assert.Equal(aOrder[0], Setting("LastImage"));
