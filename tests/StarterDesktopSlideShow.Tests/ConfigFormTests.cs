@@ -151,7 +151,7 @@ namespace StarterDesktopSlideShow.Tests
             Assert.Equal("7", Setting("Interval"));
             Assert.Equal("2", Setting("IntervalMeasure"));
             Assert.Equal("0", Setting("OnInterval"));
-            Assert.Equal("1", Setting("OnStartup") + Setting("RandomOrder").Replace("1", "") + Setting("stoponbattery").Replace("1", ""));
+            Assert.Equal(new string[] { "1", "1", "1" }, new string[] { Setting("OnStartup"), Setting("RandomOrder"), Setting("stoponbattery") });
             c = Reopen(d, c);
             Assert.Equal(1, Field<ComboBox>(c, "cmbImageLayout").SelectedIndex);
             Assert.Equal(7, Field<NumericUpDown>(c, "nudInterval").Value);
@@ -160,30 +160,29 @@ namespace StarterDesktopSlideShow.Tests
             Assert.True(Field<CheckBox>(c, "chkStopOnBattery").Checked);
         }
 
+        //a tab, a button, a label, a menu item and two combo lists, and the language kept
+        static void AssertLanguage(ConfigForm c, string cLanguage, params string[] aTexts)
+        {
+            Field<ComboBox>(c, "cmbLanguage").SelectedIndex = int.Parse(cLanguage);
+            Assert.Equal(cLanguage, Setting("Language"));
+            Assert.Equal(aTexts, new object[] {
+                Field<TabPage>(c, "tabPage1").Text,
+                Field<Button>(c, "btnClose").Text,
+                Field<Label>(c, "lblLang").Text,
+                Field<ToolStripItem>(c, "excludeToolStripMenuItem").Text,
+                Field<ComboBox>(c, "cmbImageLayout").Items[0],
+                Field<ComboBox>(c, "cmbDefaultAction").Items[1] });
+        }
+
         [Fact]
         public void LanguageSwitchesEveryTextAndBack()
         {
             Images(true, "a.png");
             ConfigForm c = OpenSettings(Start());
-            ComboBox cmbLanguage = Field<ComboBox>(c, "cmbLanguage");
-            cmbLanguage.SelectedIndex = 1;
-            Assert.Equal("1", Setting("Language"));
-            Assert.Equal("Обои", Field<TabPage>(c, "tabPage1").Text);
-            Assert.Equal("Закрыть", Field<Button>(c, "btnClose").Text);
-            Assert.Equal("Язык:", Field<Label>(c, "lblLang").Text);
-            Assert.Equal("Исключить", Field<ToolStripItem>(c, "excludeToolStripMenuItem").Text);
-            Assert.Equal("По центру", Field<ComboBox>(c, "cmbImageLayout").Items[0]);
-            Assert.Equal("Настройки", Field<ComboBox>(c, "cmbDefaultAction").Items[1]);
+            AssertLanguage(c, "1", "Обои", "Закрыть", "Язык:", "Исключить", "По центру", "Настройки");
             List(c).Items[0].Selected = true;
             Assert.Contains("Исключить изображение", AnswerMessageBox(DialogResult.No, () => Field<ToolStripItem>(c, "excludeToolStripButton").PerformClick()));
-            cmbLanguage.SelectedIndex = 0;
-            Assert.Equal("0", Setting("Language"));
-            Assert.Equal("Wallpapers", Field<TabPage>(c, "tabPage1").Text);
-            Assert.Equal("Close", Field<Button>(c, "btnClose").Text);
-            Assert.Equal("Language:", Field<Label>(c, "lblLang").Text);
-            Assert.Equal("Exclude", Field<ToolStripItem>(c, "excludeToolStripMenuItem").Text);
-            Assert.Equal("Center", Field<ComboBox>(c, "cmbImageLayout").Items[0]);
-            Assert.Equal("Settings", Field<ComboBox>(c, "cmbDefaultAction").Items[1]);
+            AssertLanguage(c, "0", "Wallpapers", "Close", "Language:", "Exclude", "Center", "Settings");
         }
 
         [Fact]
@@ -215,7 +214,7 @@ namespace StarterDesktopSlideShow.Tests
             Raise(hotkeyControl1, "OnKeyDown", new KeyEventArgs(Keys.F7 | Keys.Control));
             Assert.Equal("F7", hotkeyControl1.Text);
             Assert.Equal(((int)Keys.F7).ToString(), Setting("Hotkey"));
-            Assert.Equal("1", Setting("ALT") + Setting("RegisterHotkey").Replace("1", ""));
+            Assert.Equal(new string[] { "1", "1" }, new string[] { Setting("ALT"), Setting("RegisterHotkey") });
             c = Reopen(d, c);
             Assert.Equal(Keys.F7, Field<HotkeyControl>(c, "hotkeyControl1").Hotkey);
             Assert.True(Field<CheckBox>(c, "chkALT").Checked);

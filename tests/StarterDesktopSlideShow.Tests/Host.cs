@@ -80,16 +80,16 @@ namespace StarterDesktopSlideShow.Tests
 
         protected static T Field<T>(object o, string cName)
         {
-            Type t = o.GetType();
-            while (t.GetField(cName, BindingFlags.NonPublic | BindingFlags.Instance) == null) t = t.BaseType;
-            return (T)t.GetField(cName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+            FieldInfo fi = null;
+            for (Type t = o.GetType(); fi == null; t = t.BaseType) fi = t.GetField(cName, BindingFlags.NonPublic | BindingFlags.Instance);
+            return (T)fi.GetValue(o);
         }
 
         protected static void Raise(object o, string cMethod, object oArgs)
         {
-            Type t = o.GetType();
-            while (t.GetMethod(cMethod, BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { oArgs.GetType() }, null) == null) t = t.BaseType;
-            t.GetMethod(cMethod, BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { oArgs.GetType() }, null).Invoke(o, new object[] { oArgs });
+            MethodInfo mi = null;
+            for (Type t = o.GetType(); mi == null; t = t.BaseType) mi = t.GetMethod(cMethod, BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { oArgs.GetType() }, null);
+            mi.Invoke(o, new object[] { oArgs });
         }
 
         protected static void Pump(Func<bool> lDone)
