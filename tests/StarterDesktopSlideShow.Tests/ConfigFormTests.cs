@@ -69,13 +69,25 @@ namespace StarterDesktopSlideShow.Tests
         {
             string[] aFiles = Images(false, "a.png", "b.JPG");
             File.WriteAllText(Path.Combine(cDir, "notes.txt"), "x");
+            File.WriteAllText(Path.Combine(cDir, "README"), "x");
             ConfigForm c = OpenSettings(Start());
             DragEventArgs e = new DragEventArgs(new DataObject(DataFormats.Text, "x"), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
             Raise(List(c), "OnDragEnter", e);
             Assert.Equal(DragDropEffects.None, e.Effect);
-            Drop(c, aFiles[0], aFiles[1], Path.Combine(cDir, "notes.txt"));
+            Drop(c, aFiles[0], aFiles[1], Path.Combine(cDir, "notes.txt"), Path.Combine(cDir, "README"));
             Assert.Equal(2, List(c).Items.Count);
             Assert.Equal(aFiles, Saved());
+        }
+
+        [Fact]
+        public void AFileThatIsNoImageDoesNotStopTheList()
+        {
+            string[] aFiles = Images(false, "a.png");
+            File.WriteAllText(Path.Combine(cDir, "bad.png"), "x");
+            ConfigForm c = OpenSettings(Start());
+            Drop(c, Path.Combine(cDir, "bad.png"), aFiles[0]);
+            Assert.True(List(c).Enabled);
+            Assert.Single(List(c).Items);
         }
 
         [Fact]

@@ -633,6 +633,7 @@ namespace StarterDesktopSlideShow
             cfg.cRegistryPath = old_regkey;
             Image oImage = Image.FromFile(cFile);
             Image oThumbNail = oImage.GetThumbnailImage(109, 85, null, new IntPtr());
+            oImage.Dispose();
             ilThumbs.Images.Add(cFileName, oThumbNail);
             ListViewItem lvi = new ListViewItem(cFileName, cFileName);
             lvi.ToolTipText = cFile;
@@ -668,7 +669,7 @@ namespace StarterDesktopSlideShow
             string[] files = (string[])e.Data.GetData(DataFormats.FileDrop);
             foreach (string s in files)
             {
-                if (openFileDialog1.Filter.ToLower().Contains(Path.GetExtension(s).ToLower())) arlFiles.Add(s);
+                if ((openFileDialog1.Filter.ToLower() + ";").Contains("*" + Path.GetExtension(s).ToLower() + ";")) arlFiles.Add(s);
             }
             FillTreeView(arlFiles.ToArray(typeof(string)) as string[], true);
         }
@@ -685,7 +686,14 @@ namespace StarterDesktopSlideShow
                 TotalImagesToStatus();
                 return;
             }
-            _LVItemAdd(arlFiles[0].ToString());
+            try
+            {
+                _LVItemAdd(arlFiles[0].ToString());
+            }
+            catch (Exception)
+            {
+                //not an image or not readable: skipped
+            }
             progressBar1.Value = (int)Math.Round((double)(((_arlFilesMaxCount - arlFiles.Count) * 100) / _arlFilesMaxCount));
             arlFiles.RemoveAt(0);
         }
