@@ -591,10 +591,10 @@ namespace StarterDesktopSlideShow
                 if (s.Length > 0) arlFiles.Add(s);
             }
             cfg.cRegistryPath = old_regkey;
-            FillTreeView(arlFiles.ToArray(typeof(string)) as string[], false);
+            FillListView(arlFiles.ToArray(typeof(string)) as string[], false);
         }
 
-        private void FillTreeView(string[] files, bool lSaveToFile)
+        private void FillListView(string[] files, bool lSaveToFile)
         {
             arlFiles = new ArrayList();
             foreach (string s in files)
@@ -647,7 +647,7 @@ namespace StarterDesktopSlideShow
 
         private void addtoolStripButton_Click(object sender, EventArgs e)
         {
-            if (openFileDialog1.ShowDialog() == DialogResult.OK) FillTreeView(openFileDialog1.FileNames, true);
+            if (openFileDialog1.ShowDialog() == DialogResult.OK) FillListView(openFileDialog1.FileNames, true);
         }
 
         //drag & drop, DragEnter here
@@ -671,7 +671,7 @@ namespace StarterDesktopSlideShow
             {
                 if ((openFileDialog1.Filter.ToLower() + ";").Contains("*" + Path.GetExtension(s).ToLower() + ";")) arlFiles.Add(s);
             }
-            FillTreeView(arlFiles.ToArray(typeof(string)) as string[], true);
+            FillListView(arlFiles.ToArray(typeof(string)) as string[], true);
         }
 
         private void timer1_Tick(object sender, EventArgs e)
