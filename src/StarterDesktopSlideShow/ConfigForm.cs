@@ -694,7 +694,7 @@ namespace StarterDesktopSlideShow
             {
                 //not an image or not readable: skipped
             }
-            progressBar1.Value = (int)Math.Round((double)(((_arlFilesMaxCount - arlFiles.Count) * 100) / _arlFilesMaxCount));
+            progressBar1.Value = (_arlFilesMaxCount - arlFiles.Count) * 100 / _arlFilesMaxCount;
             arlFiles.RemoveAt(0);
         }
         
@@ -923,8 +923,7 @@ namespace StarterDesktopSlideShow
         }
         private void ChangeControlsLanguage(Control pControl)
         {
-            string buff = "";
-            buff = rmControls.GetString(pControl.Name);
+            string buff = rmControls.GetString(pControl.Name);
             if (!string.IsNullOrEmpty(buff)) pControl.Text = buff;
             foreach (Control control in pControl.Controls)
             {
