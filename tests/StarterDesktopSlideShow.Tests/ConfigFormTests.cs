@@ -5,7 +5,7 @@ using Xunit;
 
 namespace StarterDesktopSlideShow.Tests
 {
-    //the settings window as the resident program opens it: S1-S12
+    //the settings window as the resident program opens it
     public class ConfigFormTests : Host
     {
         static ListViewFix List(ConfigForm c)

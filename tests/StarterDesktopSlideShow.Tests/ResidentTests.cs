@@ -5,7 +5,7 @@ using Xunit;
 
 namespace StarterDesktopSlideShow.Tests
 {
-    //the resident program: R1-R5 and the choice of the next image
+    //the resident program and the choice of the next image
     public class ResidentTests : Host
     {
         class HotkeyDummyForm : DummyForm

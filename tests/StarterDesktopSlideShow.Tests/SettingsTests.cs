@@ -4,7 +4,7 @@ using Xunit;
 
 namespace StarterDesktopSlideShow.Tests
 {
-    //the settings store and the layouts that the jobs rest on
+    //the settings store and the image layouts that both forms rest on
     public class SettingsTests : Host
     {
         [Fact]
